@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+using System;
+
+using Terminal.Sdk.Interfaces;
+using Terminal.Sdk.Models;
+using Terminal.Sdk.Services;
+
+namespace Terminal.Sdk.Models
+{
+    public class ComponentConfig
+    {
+        [JsonProperty("terminal_id")]
+        public Guid? TerminalId { get; set; }
+        [JsonProperty("key")]
+        public string Key { get; set; }
+        [JsonProperty("data")]
+        public object Data { get; set; }
+        [JsonProperty("updated_at")]
+        public DateTimeOffset? UpdatedAt { get; set; }
+    }
+}

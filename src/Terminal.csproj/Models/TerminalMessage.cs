@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+
+using Terminal.Sdk.Interfaces;
+using Terminal.Sdk.Models;
+using Terminal.Sdk.Services;
+
+namespace Terminal.Sdk.Models
+{
+    public class TerminalMessage
+    {
+        [JsonProperty("method")]
+        public string Method { get; set; }
+    }
+
+    public class TerminalMessage<TData> : TerminalMessage where TData : class
+    {
+        [JsonProperty("data")]
+        public TData Data { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+
+using Terminal.Sdk.Interfaces;
+using Terminal.Sdk.Models;
+using Terminal.Sdk.Services;
+
+namespace Terminal.Sdk.Models
+{
+    public class UpdateAttributeBody
+    {
+        [JsonProperty("key")] public string Key { get; set; } = string.Empty;
+        [JsonProperty("value")] public string Value { get; set; } = string.Empty;
+    }
+}

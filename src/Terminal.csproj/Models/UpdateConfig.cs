@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+
+using Terminal.Sdk.Interfaces;
+using Terminal.Sdk.Models;
+using Terminal.Sdk.Services;
+
+namespace Terminal.Sdk.Models
+{
+    public class UpdateConfig<TData> where TData : class
+    {
+        [JsonProperty("key")] public string Key { get; set; }
+        [JsonProperty("data")] public TData Data { get; set; }
+    }
+}
