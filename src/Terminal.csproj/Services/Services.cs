@@ -1,10 +1,16 @@
 using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Management;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading.Tasks;
 
 using Terminal.Sdk.Interfaces;
 using Terminal.Sdk.Models;
@@ -57,5 +63,45 @@ namespace Terminal.Sdk.Services
             try { return read(); }
             catch { return null; }
         }
+    }
+
+    public class TerminalService : ITerminalService
+    {
+        private readonly Dictionary<string, Action<JToken>> _handlers = new Dictionary<string, Action<JToken>>();
+        private TextWriter _writer;
+
+        public async Task ConnectAsync(string host, int port)
+        {
+            var client = new TcpClient();
+            await client.ConnectAsync(host, port);
+            _writer = TextWriter.Synchronized(new StreamWriter(client.GetStream()) { AutoFlush = true });
+            var reader = new StreamReader(client.GetStream());
+            for (string line; (line = await reader.ReadLineAsync()) != null;)
+            {
+                var message = JsonConvert.DeserializeObject<TerminalMessage<JToken>>(line);
+                if (_handlers.TryGetValue(message.Method + (message.Data["key"] ?? message.Data["method"]), out var handler))
+                    handler(message.Data);
+            }
+        }
+
+        public void OnConfigUpdated<TConfig>(Action<TConfig> handler) where TConfig : class =>
+            _handlers["ConfigUpdated" + typeof(TConfig).Name] = data => handler(data["data"].ToObject<TConfig>());
+
+        public void OnTaskCreated<TPayload>(string methodName, Action<TerminalTask<TPayload>> handler) where TPayload : class =>
+            _handlers["TaskCreated" + methodName] = data => handler(data.ToObject<TerminalTask<TPayload>>());
+
+        public Task UpdateConfigAsync<TConfig>(TConfig config) where TConfig : class =>
+            SendAsync("UpdateConfig", new UpdateConfig<TConfig> { Key = typeof(TConfig).Name, Data = config });
+
+        public async Task TaskCompleteAsync<TResult>(Guid taskId, TerminalTaskStatus terminalTaskStatus, TResult result,
+            string filePath = null) where TResult : class
+        {
+            await SendAsync("TaskComplete", new TerminalTask<TResult> { Id = taskId, Status = terminalTaskStatus, Payload = result });
+            if (filePath != null)
+                await SendAsync("TaskFile", Convert.ToBase64String(File.ReadAllBytes(filePath)));
+        }
+
+        private Task SendAsync(string method, object data) =>
+            _writer.WriteLineAsync(JsonConvert.SerializeObject(new TerminalMessage<object> { Method = method, Data = data }));
     }
 }
